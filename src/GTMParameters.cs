@@ -41,6 +41,10 @@ public class GTMParameters {
 
 	public static bool PreReleaseMode { get { return GoogleTagManagerPlugin.Instance.GetBool("PreReleaseMode", false); } }
 
+	public static string CPMVideo { get { return GoogleTagManagerPlugin.Instance.GetString("CPMVideo", false); } }
+	public static string CPMFullscreen { get { return GoogleTagManagerPlugin.Instance.GetString("CPMFullscreen", false); } }
+	public static string CPMBanner { get { return GoogleTagManagerPlugin.Instance.GetString("CPMBanner", false); } }
+
 	public static string InAppPromoHalfDiscountProducts { get { return GoogleTagManagerPlugin.Instance.GetString("InAppPromoHalfDiscountProducts", false); } }
 
 	public static bool InAppPromoHalfDiscountInStartScreenVisible { get { return GoogleTagManagerPlugin.Instance.GetBool("InAppPromoHalfDiscountInStartScreenVisible", false); } }

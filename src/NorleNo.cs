@@ -1,5 +1,5 @@
 using UnityEngine;
-using SelbeDor.SelfMonitoring.Errors;
+using static SelbeDor.SelfMonitoring.Errors;
 
 public class NorleNo
 {

@@ -157,6 +157,7 @@ public class PlayFabManager : Singleton<PlayFabManager>
 				PlayerPrefs.SetString("CROSSPROMO_GAMES_INFO_JSON_STRING",string.Empty);
 			}
 			// Set even after a parse error, which lets Update drain any images already queued.
+			imageQuantity = imagesFileNameToDownload.Count;
 			this.canDownloadContent = true;
 		}
 		else

@@ -1,6 +1,6 @@
 using System.Collections;
 using UnityEngine;
-using CoreLog = SelbeDor.Core.Debug.ObsaTix;
+using CoreLog = NorleNo;
 
 namespace RenbeTix
 {

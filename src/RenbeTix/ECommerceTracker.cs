@@ -21,12 +21,14 @@ namespace RenbeTix
 
 		// Use this for initialization
 		void Start () {
-			
+			CPMParser parser = new CPMParser();
+			countriesCPMVideo = parser.ParseCountryCPMPairs(GTMParameters.CPMVideo).Cast<CountryCPM>().ToList();
+			countriesCPMFullscreen = parser.ParseCountryCPMPairs(GTMParameters.CPMFullscreen).Cast<CountryCPM>().ToList();
+			countriesCPMBanner = parser.ParseCountryCPMPairs(GTMParameters.CPMBanner).Cast<CountryCPM>().ToList();
 		}
 		
 		public CountryCPM GetCMPCountryPair(CPMAdTypes type){
-			// Always returns null for every ad type.
-			return null;
+			return GetCMPCountryPair(type == CPMAdTypes.VIDEO ? countriesCPMVideo : type == CPMAdTypes.FULLSCREEN ? countriesCPMFullscreen : countriesCPMBanner);
 		}
 
 		/// <summary>

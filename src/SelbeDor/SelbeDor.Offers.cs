@@ -31,11 +31,6 @@ namespace SelbeDor
 			{
 				public Displayed() {}
 				
-				/// <summary>
-				/// The first sink gets only category and action, so in it Displayed, Skipped and
-				/// Collected under one action arrive as the same event; only MicroAnalytics and
-				/// GameAnalytics receive the label.
-				/// </summary>
 				public static void LogEvent()
 				{
 					LogEvent(CategoryName, ActionName);

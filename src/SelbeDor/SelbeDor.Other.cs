@@ -25,10 +25,6 @@ namespace SelbeDor
 			{
 				public Mobile() {}
 				
-				/// <summary>
-				/// As in Offers, the first call omits the label, so there Mobile and TV land as the
-				/// same event; only the other two sinks keep them apart.
-				/// </summary>
 				public static void LogEvent()
 				{
 					LogEvent(CategoryName, ActionName);

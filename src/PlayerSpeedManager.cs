@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PlayerSpeedManager : MonoBehaviour
+{
+	public float Speed { get; set; }
+}

@@ -1,0 +1,12 @@
+namespace RenbeTix
+{
+	/// <summary>
+	/// The ad types ECommerceTracker keeps a CPM list for.
+	/// </summary>
+	public enum CPMAdTypes
+	{
+		VIDEO,
+		FULLSCREEN,
+		BANNER
+	}
+}

@@ -1,0 +1,7 @@
+namespace VelraDor
+{
+	public class LeaderboardDefinition
+	{
+		public LeaderboardType leaderboardType;
+	}
+}

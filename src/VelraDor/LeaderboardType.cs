@@ -1,0 +1,7 @@
+namespace VelraDor
+{
+	public enum LeaderboardType
+	{
+		REGION_TIER
+	}
+}

@@ -1,0 +1,9 @@
+namespace VelraDor
+{
+	public enum ResponseStatus
+	{
+		OK,
+		ERROR,
+		LEADERBOARD_NOT_FOUND
+	}
+}

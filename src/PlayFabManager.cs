@@ -156,8 +156,8 @@ public class PlayFabManager : Singleton<PlayFabManager>
 				PlayerPrefs.SetString("NEW_CROSSPROMO_GAMES_INFO_JSON_STRING", string.Empty);
 				PlayerPrefs.SetString("CROSSPROMO_GAMES_INFO_JSON_STRING",string.Empty);
 			}
-			// Set even after a parse error, which lets Update drain any images already queued.
 			imageQuantity = imagesFileNameToDownload.Count;
+			// Set even after a parse error, which lets Update drain any images already queued.
 			this.canDownloadContent = true;
 		}
 		else

@@ -12,12 +12,9 @@ namespace JalvoVio
 
 	public enum E_FailReason
 	{
-		Cancelled,
-		Failed
 	}
 
 	public enum E_UpdateReason
 	{
-		MetadataReceived
 	}
 }

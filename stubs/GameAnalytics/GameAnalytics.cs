@@ -3,11 +3,11 @@ using UnityEngine;
 
 namespace GameAnalyticsSDK
 {
-	public enum GAResourceFlowType { Source, Sink }
+	public enum GAResourceFlowType { Source }
 
-	public enum GAProgressionStatus { Start, Complete, Fail }
+	public enum GAProgressionStatus { Start, Complete }
 
-	public enum GAErrorSeverity { Debug, Info, Warning, Error, Critical }
+	public enum GAErrorSeverity { Warning, Error }
 
 	public static class GameAnalytics
 	{

@@ -2,41 +2,28 @@
 // WWWForm and the script attributes.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Text;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+	public enum ForceMode { Force = 0 }
 
 	public class Rigidbody : Component
 	{
 		[SerializeField]
 		float m_Mass = 1f;
-		Vector3 force, acceleration, impulse, velocityChange;
+		Vector3 force, velocity;
 
-		public float mass { get { return m_Mass; } set { m_Mass = value; } }
-		public Vector3 velocity { get; set; }
-
-		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-		{
-			switch (mode)
-			{
-				case ForceMode.Force: this.force += force; break;
-				case ForceMode.Acceleration: acceleration += force; break;
-				case ForceMode.Impulse: impulse += force; break;
-				default: velocityChange += force; break;
-			}
-		}
+		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { this.force += force; }
 
 		// One physics step: forces added since the last step change the velocity, which moves the body.
 		internal void Step(float dt)
 		{
-			velocity += (force / m_Mass + acceleration) * dt + impulse / m_Mass + velocityChange;
+			velocity += force / m_Mass * dt;
 			transform.position += velocity * dt;
-			force = acceleration = impulse = velocityChange = Vector3.zero;
+			force = Vector3.zero;
 		}
 	}
 
@@ -51,14 +38,12 @@ namespace UnityEngine
 	public sealed class ParticleSystem : Component
 	{
 		public bool isPlaying { get; private set; }
-		public void Play() { Play(true); }
-		public void Play(bool withChildren) { Set(withChildren, true); }
-		public void Stop() { Stop(true); }
-		public void Stop(bool withChildren) { Set(withChildren, false); }
+		public void Play() { Set(true); }
+		public void Stop() { Set(false); }
 
-		void Set(bool withChildren, bool playing)
+		void Set(bool playing)
 		{
-			foreach (ParticleSystem system in withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this })
+			foreach (ParticleSystem system in GetComponentsInChildren<ParticleSystem>(true))
 				system.isPlaying = playing;
 		}
 	}
@@ -106,7 +91,7 @@ namespace UnityEngine
 			color = Color.white;
 		}
 
-		public Material(Material source)
+		internal Material(Material source)
 		{
 			name = source.name;
 			shader = source.shader;
@@ -139,17 +124,11 @@ namespace UnityEngine
 		readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 
 		public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString(CultureInfo.InvariantCulture)); }
 
 		// The fields in order, as application/x-www-form-urlencoded.
 		public byte[] data
 		{
 			get { return Encoding.UTF8.GetBytes(string.Join("&", fields.Select(f => WebUtility.UrlEncode(f.Key) + "=" + WebUtility.UrlEncode(f.Value)))); }
-		}
-
-		public Dictionary<string, string> headers
-		{
-			get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; }
 		}
 	}
 
@@ -158,22 +137,16 @@ namespace UnityEngine
 	{
 	}
 
-	public abstract class PropertyAttribute : Attribute
-	{
-	}
-
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-	public class HeaderAttribute : PropertyAttribute
+	public class HeaderAttribute : Attribute
 	{
-		public readonly string header;
-
-		public HeaderAttribute(string header) { this.header = header; }
+		public HeaderAttribute(string header) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public sealed class RequireComponent : Attribute
+	internal sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1, m_Type2;
+		public Type m_Type0;
 
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
 	}

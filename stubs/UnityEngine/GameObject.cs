@@ -12,7 +12,6 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		internal bool m_Active = true;
-		internal bool keepOnLoad;
 		internal SceneData sceneData;
 		internal readonly List<Component> components = new List<Component>();
 		Transform m_Transform;
@@ -27,16 +26,10 @@ namespace UnityEngine
 			World.objects.Add(this);
 		}
 
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type type in components)
-				AddComponent(type);
-		}
-
 		public Transform transform { get { return m_Transform; } }
 		public bool activeSelf { get { return m_Active; } }
 
-		public bool activeInHierarchy
+		internal bool activeInHierarchy
 		{
 			get { return m_Active && !destroyed && (m_Transform.m_Parent == null || m_Transform.m_Parent.gameObject.activeInHierarchy); }
 		}
@@ -61,7 +54,7 @@ namespace UnityEngine
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
-		public Component AddComponent(Type componentType)
+		internal Component AddComponent(Type componentType)
 		{
 			if (typeof(Transform).IsAssignableFrom(componentType))
 			{
@@ -70,9 +63,8 @@ namespace UnityEngine
 				return m_Transform;
 			}
 			foreach (RequireComponent required in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type type in new[] { required.m_Type0, required.m_Type1, required.m_Type2 })
-					if (type != null && GetComponent(type) == null)
-						AddComponent(type);
+				if (GetComponent(required.m_Type0) == null)
+					AddComponent(required.m_Type0);
 			Component component = Attach((Component)Activator.CreateInstance(componentType, true));
 			MonoBehaviour behaviour = component as MonoBehaviour;
 			if (behaviour != null)
@@ -116,10 +108,10 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
+		internal Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
 
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+		internal T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
 			List<T> found = new List<T>();
 			Collect(this, includeInactive, found);
@@ -143,7 +135,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return m_GameObject; } }
 		public Transform transform { get { return m_GameObject.transform; } }
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
 	}
@@ -172,7 +163,7 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isActiveAndEnabled { get { return m_Enabled && !destroyed && gameObject.activeInHierarchy; } }
+		internal bool isActiveAndEnabled { get { return m_Enabled && !destroyed && gameObject.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -181,14 +172,6 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
 
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null && routine.owner == this)
-				routine.done = true;
-		}
-
-		public void StopAllCoroutines() { Host.StopCoroutines(this); }
-
 		public void Invoke(string methodName, float time)
 		{
 			if (World.Find(GetType(), methodName) == null)
@@ -196,9 +179,6 @@ namespace UnityEngine
 			else
 				Host.timers.Add(new Host.Timer { owner = this, method = methodName, at = Host.now + time, frame = Host.frame + 1 });
 		}
-
-		public void CancelInvoke() { Host.timers.RemoveAll(t => t.owner == this); }
-		public void CancelInvoke(string methodName) { Host.timers.RemoveAll(t => t.owner == this && t.method == methodName); }
 	}
 
 	public class Transform : Component
@@ -213,7 +193,7 @@ namespace UnityEngine
 		Vector3 m_Forward = Vector3.forward;
 
 		internal Transform() { }
-		public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
+		internal Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
 
 		// Positions carry no rotation or scale: a child's position is its parent's plus its local one.
 		public Vector3 position
@@ -225,7 +205,7 @@ namespace UnityEngine
 		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
 		public Vector3 forward { get { return m_Forward; } set { m_Forward = value.normalized; } }
 		public Transform parent { get { return m_Parent; } set { SetParent(value); } }
-		public Transform root { get { return m_Parent == null ? this : m_Parent.root; } }
+		internal Transform root { get { return m_Parent == null ? this : m_Parent.root; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 
@@ -234,14 +214,6 @@ namespace UnityEngine
 			if (m_Parent != null)
 				return m_Parent.children.IndexOf(this);
 			return World.objects.Where(g => g.transform.m_Parent == null && g.sceneData == gameObject.sceneData).ToList().IndexOf(gameObject);
-		}
-
-		public void SetSiblingIndex(int index)
-		{
-			if (m_Parent == null)
-				return;
-			m_Parent.children.Remove(this);
-			m_Parent.children.Insert(Math.Max(0, Math.Min(index, m_Parent.children.Count)), this);
 		}
 
 		public void SetParent(Transform p) { SetParent(p, true); }
@@ -308,19 +280,18 @@ namespace UnityEngine
 			return method;
 		}
 
-		internal static object Call(object target, string name)
+		internal static void Call(object target, string name)
 		{
 			MethodInfo method = Find(target.GetType(), name);
 			if (method == null)
-				return null;
+				return;
 			try
 			{
-				return method.Invoke(target, null);
+				method.Invoke(target, null);
 			}
 			catch (TargetInvocationException e)
 			{
 				Report(e.InnerException);
-				return null;
 			}
 		}
 
@@ -410,14 +381,7 @@ namespace UnityEngine
 				component.gameObject.components.Remove(component);
 			}
 			else
-			{
-				if (obj is ScriptableObject)
-				{
-					Call(obj, "OnDisable");
-					Call(obj, "OnDestroy");
-				}
 				obj.destroyed = true;
-			}
 		}
 
 		static void DestroyTree(GameObject go)
@@ -436,11 +400,9 @@ namespace UnityEngine
 			if (behaviour != null)
 			{
 				Host.StopCoroutines(behaviour);
-				behaviour.CancelInvoke();
+				Host.timers.RemoveAll(t => t.owner == behaviour);
 				behaviour.enabledState = false;
 				behaviours.Remove(behaviour);
-				if (behaviour.awoken)
-					Call(behaviour, "OnDestroy");
 			}
 			component.destroyed = true;
 		}

@@ -28,7 +28,7 @@ namespace UnityEngine
 		}
 
 		// One frame: time, pending Starts, FixedUpdate, physics, Update, Invoke timers, coroutines,
-		// LateUpdate, scene loading.
+		// scene loading.
 		public static void Frame()
 		{
 			frame++;
@@ -49,7 +49,6 @@ namespace UnityEngine
 				else if (!routine.done && Ready(routine))
 					Step(routine);
 			coroutines.RemoveAll(c => c.done);
-			Each("LateUpdate");
 			SceneManager.Progress();
 		}
 
@@ -105,9 +104,7 @@ namespace UnityEngine
 					{
 						any = true;
 						behaviour.started = true;
-						IEnumerator routine = World.Call(behaviour, "Start") as IEnumerator;
-						if (routine != null)
-							behaviour.StartCoroutine(routine);
+						World.Call(behaviour, "Start");
 					}
 			}
 		}
@@ -162,8 +159,6 @@ namespace UnityEngine
 			routine.frame = frame + 1;
 			if (wait is WaitForSeconds)
 				routine.at = now + ((WaitForSeconds)wait).m_Seconds;
-			if (wait is IEnumerator)
-				wait = routine.owner.StartCoroutine((IEnumerator)wait);
 			routine.wait = wait;
 		}
 
@@ -173,26 +168,18 @@ namespace UnityEngine
 				return false;
 			if (routine.wait is WaitForSeconds)
 				return now >= routine.at - Epsilon;
-			if (routine.wait is AsyncOperation)
-				return ((AsyncOperation)routine.wait).isDone;
-			if (routine.wait is Coroutine)
-				return ((Coroutine)routine.wait).done;
 			return true;
 		}
 	}
 
-	public class YieldInstruction
-	{
-	}
-
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal float m_Seconds;
 
 		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
 	}
 
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
@@ -208,8 +195,6 @@ namespace UnityEngine
 	{
 		public static float time { get { return (float)Host.now; } }
 		public static float deltaTime { get { return Host.FrameTime; } }
-		public static float fixedDeltaTime { get { return Host.FrameTime; } }
-		public static int frameCount { get { return Host.frame; } }
 	}
 
 	public static class Input
@@ -219,9 +204,6 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow = 273, DownArrow, RightArrow, LeftArrow
+		Alpha1 = 49, Alpha2, Alpha3, Alpha4, Alpha5
 	}
 }

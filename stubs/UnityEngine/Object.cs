@@ -41,23 +41,12 @@ namespace UnityEngine
 				World.Destroy(obj);
 		}
 
-		public static void DontDestroyOnLoad(Object target)
-		{
-			GameObject go = target as GameObject ?? (target is Component ? ((Component)target).gameObject : null);
-			if (go != null)
-				go.transform.root.gameObject.keepOnLoad = true;
-		}
-
-		public static Object Instantiate(Object original) { return Cloner.Clone(original, null); }
-		public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, parent); }
-		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent); }
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original); }
+		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectsOfType(typeof(T)).FirstOrDefault(); }
 		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
 
 		// Only objects active in the hierarchy are found, as in Unity; components whether enabled or not.
-		public static Object[] FindObjectsOfType(Type type)
+		internal static Object[] FindObjectsOfType(Type type)
 		{
 			List<Object> found = new List<Object>();
 			foreach (GameObject go in World.objects.ToArray())
@@ -134,7 +123,7 @@ namespace UnityEngine
 	// the original hierarchy at the clones.
 	internal static class Cloner
 	{
-		internal static Object Clone(Object original, Transform parent)
+		internal static Object Clone(Object original)
 		{
 			if (Object.IsDead(original))
 				throw new ArgumentException("The Object you want to instantiate is null.");
@@ -153,8 +142,6 @@ namespace UnityEngine
 			foreach (KeyValuePair<Object, Object> pair in map)
 				if (pair.Key is Component)
 					CopyFields(pair.Key, pair.Value, map, 0);
-			if (parent != null)
-				root.transform.SetParent(parent, false);
 			foreach (Object clone in map.Values)
 				if (clone is MonoBehaviour)
 					World.behaviours.Add((MonoBehaviour)clone);

@@ -16,7 +16,7 @@ namespace UnityEngine
 
 		// An image file of that path gives a Sprite; a JSON file whose keys are a ScriptableObject's
 		// serialized fields gives that ScriptableObject; anything else gives null.
-		public static Object Load(string path, Type systemTypeInstance)
+		internal static Object Load(string path, Type systemTypeInstance)
 		{
 			string key = path + "|" + systemTypeInstance.FullName;
 			Object asset;
@@ -26,9 +26,8 @@ namespace UnityEngine
 			string file = Path.Combine(AppContext.BaseDirectory, "Resources", path);
 			if (systemTypeInstance.IsAssignableFrom(typeof(Sprite)))
 			{
-				string image = new[] { ".png", ".jpg", ".jpeg" }.Select(e => file + e).FirstOrDefault(File.Exists);
-				if (image != null)
-					asset = new Sprite { bytes = File.ReadAllBytes(image) };
+				if (new[] { ".png", ".jpg", ".jpeg" }.Any(e => File.Exists(file + e)))
+					asset = new Sprite();
 			}
 			if (asset == null && typeof(ScriptableObject).IsAssignableFrom(systemTypeInstance) && !systemTypeInstance.IsAbstract && File.Exists(file + ".json"))
 			{
@@ -51,9 +50,6 @@ namespace UnityEngine
 			}
 			foreach (string key in loaded.Where(p => ReferenceEquals(p.Value, assetToUnload)).Select(p => p.Key).ToArray())
 				loaded.Remove(key);
-			Sprite sprite = assetToUnload as Sprite;
-			if (!ReferenceEquals(sprite, null))
-				sprite.bytes = null;
 		}
 
 		internal static void Reset() { loaded.Clear(); }
@@ -61,16 +57,13 @@ namespace UnityEngine
 
 	public class ScriptableObject : Object
 	{
-		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
-		public static ScriptableObject CreateInstance(Type type) { return Create(type, null); }
+		public static T CreateInstance<T>() where T : ScriptableObject { return (T)Create(typeof(T), null); }
 
 		internal static ScriptableObject Create(Type type, JsonElement? json)
 		{
 			ScriptableObject instance = (ScriptableObject)Activator.CreateInstance(type, true);
 			if (json.HasValue)
 				Serialized.Fill(instance, json.Value);
-			World.Call(instance, "Awake");
-			World.Call(instance, "OnEnable");
 			return instance;
 		}
 	}
@@ -78,8 +71,5 @@ namespace UnityEngine
 	public sealed class Sprite : Object
 	{
 		internal Sprite() { }
-
-		// The image file's bytes; null once the asset is unloaded.
-		public byte[] bytes { get; internal set; }
 	}
 }

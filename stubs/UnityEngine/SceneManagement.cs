@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public class AsyncOperation : YieldInstruction
+	public class AsyncOperation
 	{
 		public bool isDone { get; internal set; }
 		public float progress { get; internal set; }
@@ -24,27 +24,20 @@ namespace UnityEngine.SceneManagement
 		internal bool loaded = true;
 	}
 
-	public struct Scene : IEquatable<Scene>
+	public struct Scene
 	{
 		internal readonly SceneData data;
 
 		internal Scene(SceneData data) { this.data = data; }
 		public string name { get { return data == null ? null : data.name; } }
-		public string path { get { return data == null ? null : data.path; } }
 		public bool isLoaded { get { return data != null && data.loaded; } }
 		public bool IsValid() { return data != null && data.loaded; }
 
-		public GameObject[] GetRootGameObjects()
+		internal GameObject[] GetRootGameObjects()
 		{
 			SceneData scene = data;
 			return World.objects.Where(g => g.transform.parent == null && g.sceneData == scene).ToArray();
 		}
-
-		public static bool operator ==(Scene lhs, Scene rhs) { return lhs.data == rhs.data; }
-		public static bool operator !=(Scene lhs, Scene rhs) { return lhs.data != rhs.data; }
-		public bool Equals(Scene other) { return data == other.data; }
-		public override bool Equals(object other) { return other is Scene && Equals((Scene)other); }
-		public override int GetHashCode() { return data == null ? 0 : data.GetHashCode(); }
 	}
 
 	public enum LoadSceneMode { Single = 0, Additive = 1 }
@@ -95,18 +88,7 @@ namespace UnityEngine.SceneManagement
 			return Scenes.FirstOrDefault(s => s.path == wanted.path) ?? Scenes.FirstOrDefault(s => s.name == nameOrPath);
 		}
 
-		public static int sceneCount { get { return Scenes.Count; } }
 		public static Scene GetActiveScene() { return new Scene(Active); }
-
-		public static bool SetActiveScene(Scene scene)
-		{
-			if (!scene.isLoaded)
-				return false;
-			active = scene.data;
-			return true;
-		}
-
-		public static Scene GetSceneAt(int index) { return new Scene(Scenes[index]); }
 		public static Scene GetSceneByName(string name) { return new Scene(Named(name)); }
 
 		// Progress rises 0.3 a frame up to 0.9 and stays there until allowSceneActivation; the
@@ -133,12 +115,7 @@ namespace UnityEngine.SceneManagement
 					if (load.mode == LoadSceneMode.Single)
 					{
 						foreach (SceneData other in scenes.Where(s => s != scene).ToArray())
-						{
-							foreach (GameObject root in new Scene(other).GetRootGameObjects())
-								if (root.keepOnLoad)
-									root.sceneData = scene;
 							Unload(other);
-						}
 						active = scene;
 					}
 					operation.progress = 1f;
@@ -147,15 +124,14 @@ namespace UnityEngine.SceneManagement
 			}
 		}
 
-		public static AsyncOperation UnloadSceneAsync(string sceneName) { return UnloadSceneAsync(new Scene(Named(sceneName))); }
-
-		public static AsyncOperation UnloadSceneAsync(Scene scene)
+		public static AsyncOperation UnloadSceneAsync(string sceneName)
 		{
+			Scene scene = new Scene(Named(sceneName));
 			if (!scene.isLoaded || !Scenes.Contains(scene.data))
 				return null;
 			if (scenes.Count == 1)
 			{
-				Debug.LogError("Unloading the last loaded scene " + scene.path + "(" + scene.name + "), is not supported.");
+				Debug.LogError("Unloading the last loaded scene " + scene.data.path + "(" + scene.name + "), is not supported.");
 				return null;
 			}
 			Unload(scene.data);
@@ -175,7 +151,7 @@ namespace UnityEngine.SceneManagement
 		// Moves the source scene's root objects into the destination and unloads the source.
 		public static void MergeScenes(Scene sourceScene, Scene destinationScene)
 		{
-			if (!sourceScene.isLoaded || !destinationScene.isLoaded || sourceScene == destinationScene)
+			if (!sourceScene.isLoaded || !destinationScene.isLoaded || sourceScene.data == destinationScene.data)
 				throw new ArgumentException("MergeScenes needs two different loaded scenes.");
 			foreach (GameObject root in sourceScene.GetRootGameObjects())
 				root.sceneData = destinationScene.data;

@@ -7,21 +7,14 @@ namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
 
-	[Serializable]
-	public abstract class UnityEventBase
-	{
-	}
-
 	// Listeners added at run time; like Unity, a clone made by Instantiate does not get them.
 	[Serializable]
-	public class UnityEvent : UnityEventBase
+	public class UnityEvent
 	{
 		[NonSerialized]
 		List<UnityAction> calls = new List<UnityAction>();
 
 		public void AddListener(UnityAction call) { calls.Add(call); }
-		public void RemoveListener(UnityAction call) { calls.Remove(call); }
-		public void RemoveAllListeners() { calls.Clear(); }
 
 		public void Invoke()
 		{

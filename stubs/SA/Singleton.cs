@@ -1,22 +1,10 @@
-// Stand-in for the native-plugin package's singleton pattern (SA.Common.Pattern).
+// Stand-in for the native-plugin package's singleton pattern (SA.Common.Pattern): it behaves as the
+// project's own Singleton<T>.
 using UnityEngine;
 
 namespace SA.Common.Pattern
 {
-	public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
+	public class Singleton<T> : global::Singleton<T> where T : MonoBehaviour
 	{
-		private static T instance;
-
-		public static T Instance
-		{
-			get
-			{
-				if (instance == null)
-					instance = FindObjectOfType<T>();
-				if (instance == null)
-					instance = new GameObject(typeof(T).Name).AddComponent<T>();
-				return instance;
-			}
-		}
 	}
 }

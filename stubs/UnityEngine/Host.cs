@@ -155,20 +155,14 @@ namespace UnityEngine
 				routine.done = true;
 				return;
 			}
-			object wait = routine.routine.Current;
+			WaitForSeconds wait = routine.routine.Current as WaitForSeconds;
 			routine.frame = frame + 1;
-			if (wait is WaitForSeconds)
-				routine.at = now + ((WaitForSeconds)wait).m_Seconds;
-			routine.wait = wait;
+			routine.at = wait == null ? now : now + wait.m_Seconds;
 		}
 
 		static bool Ready(Coroutine routine)
 		{
-			if (frame < routine.frame)
-				return false;
-			if (routine.wait is WaitForSeconds)
-				return now >= routine.at - Epsilon;
-			return true;
+			return frame >= routine.frame && now >= routine.at - Epsilon;
 		}
 	}
 
@@ -183,7 +177,6 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
-		internal object wait;
 		internal int frame;
 		internal double at;
 		internal bool done;

@@ -103,8 +103,8 @@ public class PlayFabManager : Singleton<PlayFabManager>
 	}
 
 	/// <summary>
-	/// Builds gamesInfo from the new list and queues images for entries whose Version differs from
-	/// the stored list at the same index, so reordering the list causes downloads again.
+	/// Builds gamesInfo from the new list and queues images for entries that the stored list lacks
+	/// or holds with another Version, matched by GameName.
 	/// </summary>
 	private void OnGetTitleFinished()
 	{
@@ -132,11 +132,15 @@ public class PlayFabManager : Singleton<PlayFabManager>
 							":" + (jsonTitleDataArray.AsArray[i]["Probability"] != null)+":" + (jsonTitleDataArray.AsArray[i]["Version"] != null));
 					}
 
-					// The stored list is compared by position, not by GameName.
+					// The stored entry with the same GameName, whose images are the ones on disc.
 					JSONArray oldGamesInfoArray = (JSONArray)JSONNode.Parse(PlayerPrefs.GetString("CROSSPROMO_GAMES_INFO_JSON_STRING", "[]"));
+					JSONNode oldGameInfo = null;
+					for (int j = 0; oldGamesInfoArray != null && j < oldGamesInfoArray.Count; j++)
+						if (oldGamesInfoArray.AsArray[j]["GameName"].Value == jsonTitleDataArray.AsArray[i]["GameName"].Value)
+							oldGameInfo = oldGamesInfoArray.AsArray[j];
 					if (string.IsNullOrEmpty(PlayerPrefs.GetString("CROSSPROMO_GAMES_INFO_JSON_STRING")) ||
-						oldGamesInfoArray.AsArray[i] == null ||
-						!Mathf.Approximately(jsonTitleDataArray.AsArray[i]["Version"].AsFloat, oldGamesInfoArray.AsArray[i]["Version"].AsFloat))
+						oldGameInfo == null ||
+						!Mathf.Approximately(jsonTitleDataArray.AsArray[i]["Version"].AsFloat, oldGameInfo["Version"].AsFloat))
 					{
 						this.imagesFileNameToDownload.Add("FullScreen" + jsonTitleDataArray.AsArray[i]["GameName"].Value + ".jpg");
 						if (jsonTitleDataArray.AsArray[i]["HaveIcon"] != null && jsonTitleDataArray.AsArray[i]["HaveIcon"].AsBool)

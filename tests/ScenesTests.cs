@@ -102,15 +102,15 @@ public class ScenesTests : EngineTest
     [Fact]
     public void PlayFabDownloadsChangedVersionsOnlyAndTellsAllSaved()
     {
-        PlayerPrefs.SetString("CROSSPROMO_GAMES_INFO_JSON_STRING", "[" + Game("A", 1, true) + "," + Game("B", 1, true) + "]");
-        using var server = Serve(("games.json", "[" + Game("A", 2, true) + "," + Game("B", 1, true) + "]"),
-            ("images/FullScreenA.jpg", "a"), ("images/IconA.jpg", "i"));
+        PlayerPrefs.SetString("CROSSPROMO_GAMES_INFO_JSON_STRING", "[" + Game("A", 1, true) + "," + Game("B", 1, true) + "," + Game("C", 1, true) + "]");
+        using var server = Serve(("games.json", "[" + Game("A", 2, true) + "," + Game("B", 1, true) + "," + Game("E", 1, true) + "]"),
+            ("images/FullScreenA.jpg", "a"), ("images/IconA.jpg", "i"), ("images/FullScreenE.jpg", "e"), ("images/IconE.jpg", "j"));
         var manager = StartPlayFab();
         Until(() => File.Exists(Path.Combine(Dir, "FullScreenA.jpg")));
         Assert.False(manager.IsAllDownload());
         Until(() => Log.Contains("CustomAds"));
         Assert.True(manager.IsAllDownload());
-        Assert.Equal(new[] { "games.json", "NotificationConfig.json", "images/FullScreenA.jpg", "images/IconA.jpg" }, requests);
+        Assert.Equal(new[] { "games.json", "NotificationConfig.json", "images/FullScreenA.jpg", "images/IconA.jpg", "images/FullScreenE.jpg", "images/IconE.jpg" }, requests);
     }
 
     [Fact]

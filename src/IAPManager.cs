@@ -342,7 +342,7 @@ public class IAPManager : MonoBehaviour, IProductEvents
                 }
                 else
                 {
-                    if (!Int32.TryParse((targetItem.GetPremiumCarPrice() * 100f).ToString(), out price))
+                    if (!Int32.TryParse((targetItem.GetPremiumCarPrice() * 100f).ToString("G7"), out price))
                         throw new Exception("Parsing premium car price failed! Product: " + productName);
 
                     itemType = "Premium Car";
@@ -364,7 +364,7 @@ public class IAPManager : MonoBehaviour, IProductEvents
                 }
 
                 //Try parse price to int because GA takes only int parameters, here cent value is case
-                if (!Int32.TryParse((priceFloat * 100f).ToString(), out price))
+                if (!Int32.TryParse((priceFloat * 100f).ToString("G7"), out price))
                     throw new Exception("Parsing cash pack float value to int failed! Product: " + productName);
 
 

@@ -17,14 +17,14 @@ public class PurchasesTests : EngineTest
 	}
 
 	/// <summary>The shop object, its products and the price tables, as the scene holds them.</summary>
-	void Shop(string walletPrice = "1.99")
+	void Shop(string walletPrice = "4.99")
 	{
 		var refs = Scene.Inactive("References");
 		var infoDB = refs.AddComponent<InAppInfoDB>().With("defaultItem", new InAppInfoItem { normalPrice = "" }).With("items", new List<InAppInfoItem> {
 			new InAppInfoItem { productType = IAPManager.Products.FullWallet, normalPrice = walletPrice, promoPrice = "0.99" },
 			new InAppInfoItem { productType = IAPManager.Products.VipAccount, normalPrice = "2.99", promoPrice = "" } });
 		refs.AddComponent<PrefabReferences>().With("InAppInfoDB", infoDB);
-		var car = new StoreItem().With("name", "Drag Racer").With("premiumCarPrice", 9.99f);
+		var car = new StoreItem().With("name", "Drag Racer").With("premiumCarPrice", 4.99f);
 		refs.AddComponent<StoreManager>().With("StoreDB", ScriptableObject.CreateInstance<StoreDB>().With("items", new List<StoreItem> { car }));
 		refs.SetActive(true);
 
@@ -76,7 +76,7 @@ public class PurchasesTests : EngineTest
 		Assert.False(loading.activeSelf);
 		Assert.Equal(1, purchased);
 		Assert.Contains("CA: Transaction/InApp/Full Wallet || test.wallet", Log);
-		Assert.Contains("GA: Business/USD/199/Cash Pack/Full Wallet/Shop", Log);
+		Assert.Contains("GA: Business/USD/499/Cash Pack/Full Wallet/Shop", Log);
 		Assert.Contains("GA: Design/DollarsSpent/2", Log);
 	}
 
@@ -87,7 +87,7 @@ public class PurchasesTests : EngineTest
 		Buy("test.dragracer");
 		Buy("test.vip");
 		Assert.Equal(1, PlayerPrefs.GetInt("CAR_BOUGHT_Car15"));
-		Assert.Contains("GA: Business/USD/999/Premium Car/DragRacer/Shop", Log);
+		Assert.Contains("GA: Business/USD/499/Premium Car/DragRacer/Shop", Log);
 		Assert.Equal(1, PlayerPrefs.GetInt("VIP_ACCOUNT"));
 		Assert.Contains("GA: Business/USD/299/Vip Account/Vip Account/Shop", Log);
 	}

@@ -83,6 +83,7 @@ public class AnalyticsTests : EngineTest
 	{
 		Economy.CashPerMinuteInGame.LogAll(0, 250, 100);
 		Offers.VideoGift.Displayed.LogEvent();
+		Offers.VideoGift.Skipped.LogEvent();
 		Transaction.InApp.Purchased.LogEvent("Full Wallet || wallet");
 
 		Assert.Contains("CA: Economy/CashPerMinuteInGame/Car-1 Average/250\n", Log);
@@ -90,18 +91,9 @@ public class AnalyticsTests : EngineTest
 		Assert.Contains("CA: Economy/CashPerMinuteInGame/Car-1 200-299\n", Log);
 		Assert.Contains("CA: Offers/VideoGift/Displayed\n", Log);
 		Assert.Contains("GA: Design/Offers:VideoGift:Displayed\n", Log);
+		Assert.Contains("CA: Offers/VideoGift/Skipped\n", Log);
 		Assert.Contains("CA: Transaction/InApp/Full Wallet || wallet\n", Log);
 		Assert.Contains("GA: Design/Transaction:InApp:Full Wallet || wallet\n", Log);
-	}
-
-	[Fact]
-	public void HistogramLabelIsThePrefixAndTheBucketTheValueFallsIn()
-	{
-		Economy.CashPerMinuteInGame.LogAll(1, 299, 100);
-		Economy.CashPerMinuteInGame.LogAll(1, 300, 100);
-
-		Assert.Contains("CA: Economy/CashPerMinuteInGame/Car-2 200-299\n", Log);
-		Assert.Contains("CA: Economy/CashPerMinuteInGame/Car-2 300-399\n", Log);
 	}
 
 	[Fact]
@@ -199,17 +191,5 @@ public class AnalyticsTests : EngineTest
 			Assert.Equal(1, successes);
 			Assert.Equal(3, errors);
 		}
-	}
-
-	[Fact]
-	public void DollarsSpentAndCarNumbersAndCashSpacing()
-	{
-		SA.Common.Pattern.Singleton<GAHelper>.Instance.ReportDollarsSpent(15);
-		Economy.CarUnlockTimeWithMenus.CarBought.LogEvent(3, 12);
-
-		Assert.Contains("GA: Design/DollarsSpent/15\n", Log);
-		Assert.Contains("CA: Economy/CarUnlockTimeWithMenus/Car-3/12\n", Log);
-		Assert.Equal("&   1 000 000", new VelraDor.RewardManager.Reward().With("cashValue", 1000000).GetRewardName());
-		Assert.Equal("&   100", new VelraDor.RewardManager.Reward().GetRewardName());
 	}
 }

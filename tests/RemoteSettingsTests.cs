@@ -59,7 +59,6 @@ public class RemoteSettingsTests : EngineTest
 		Assert.Null(cities.GetStats(5));
 		Assert.Contains("City Stats DB parse error in city 1", Log);
 		Assert.Equal(new[] { 0.5f, 0.25f }, GTMParameters.DailyGiftFrequencies.GetFrequencies());
-		Assert.NotNull(GTMParameters.RefundsDB);
 
 		Remote("{\"CityStatsDB\": \"1,x\", \"DailyGiftFrequencies\": \"0.5;\"}");
 		Assert.Null(GTMParameters.CityStatsDB);

@@ -204,7 +204,7 @@ namespace UnityEngine
 
 		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
 		public Vector3 forward { get { return m_Forward; } set { m_Forward = value.normalized; } }
-		public Transform parent { get { return m_Parent; } set { SetParent(value); } }
+		public Transform parent { get { return m_Parent; } }
 		internal Transform root { get { return m_Parent == null ? this : m_Parent.root; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }

@@ -52,7 +52,6 @@ namespace UnityEngine.SceneManagement
 		{
 			internal AsyncOperation operation;
 			internal string path;
-			internal LoadSceneMode mode;
 			internal int steps;
 		}
 
@@ -95,7 +94,7 @@ namespace UnityEngine.SceneManagement
 		// frame after that the scene is loaded and the operation done.
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
 		{
-			Loading load = new Loading { operation = new AsyncOperation(), path = sceneName, mode = mode };
+			Loading load = new Loading { operation = new AsyncOperation(), path = sceneName };
 			loading.Add(load);
 			return load.operation;
 		}
@@ -112,12 +111,6 @@ namespace UnityEngine.SceneManagement
 					loading.Remove(load);
 					SceneData scene = Data(load.path);
 					scenes.Add(scene);
-					if (load.mode == LoadSceneMode.Single)
-					{
-						foreach (SceneData other in scenes.Where(s => s != scene).ToArray())
-							Unload(other);
-						active = scene;
-					}
 					operation.progress = 1f;
 					operation.isDone = true;
 				}

@@ -47,7 +47,8 @@ public class LeaderboardsTests : EngineTest
 	static List<RewardManager.LeaderboardRewardsDefinition> Definitions()
 	{
 		return Enumerable.Range(0, 3).Select(t => new RewardManager.LeaderboardRewardsDefinition { leaderboardType = LeaderboardType.REGION_TIER, tier = t,
-			rewards = new List<RewardManager.Reward> { R(1, 1, 1000, true), R(2, 5, 500, false), R(6, 20, 100, false) } }).ToList();
+			rewards = t == 1 ? new List<RewardManager.Reward> { R(1, 2, 2000, true), R(3, 5, 400, false), R(6, 20, 50, false) }
+				: new List<RewardManager.Reward> { R(1, 1, 1000, true), R(2, 5, 500, false), R(6, 20, 100, false) } }).ToList();
 	}
 
 	static LeaderboardController Controller { get { return LeaderboardsManager.Controller; } }
@@ -121,9 +122,17 @@ public class LeaderboardsTests : EngineTest
 	/// <summary>Waits out the short board the player joined, then lets the refresher run once.</summary>
 	static void EndBoard()
 	{
+		Thread.Sleep((int)(LeaderboardServer.BoardSeconds * 1000));
 		LeaderboardServer.BoardSeconds = 3600;
-		Thread.Sleep(500);
 		Host.Seconds(5);
+	}
+
+	/// <summary>The shown list in order: rows as their score, "(you)" where highlighted, separators as their reward in brackets.</summary>
+	string Shown()
+	{
+		return string.Join(" | ", Enumerable.Range(0, layout.transform.childCount).Select(i => layout.transform.GetChild(i).gameObject).Where(c => c.activeSelf)
+			.Select(c => c.GetComponent<LeaderboardEntriesSeparator>() != null ? "[" + c.GetComponentInChildren<Text>().text + "]"
+				: ((Text)c.GetComponent<LeaderboardEntryItem>().Get("scoreText")).text + (c.GetComponentInChildren<Text>().color.Equals(Color.green) ? " (you)" : "")));
 	}
 
 	[Fact]
@@ -169,6 +178,7 @@ public class LeaderboardsTests : EngineTest
 	[Fact]
 	public void EntriesShowRowsSeparatorsAndCentreThePlayer()
 	{
+		LeaderboardServer.BoardSeconds = 2;
 		for (int i = 1; i <= 6; i++)
 			Join("p" + i, 70 - 10 * i);
 		Login();
@@ -193,14 +203,27 @@ public class LeaderboardsTests : EngineTest
 		Assert.Contains(">12K+.<", item.GetComponentInChildren<Text>().text);
 		item.SetValues(2500000, "x", 1, false);
 		Assert.Contains(">2M+.<", item.GetComponentInChildren<Text>().text);
+
+		Join("p7", 5);
+		Host.Seconds(5);
+		Assert.Equal("[&   1 000] | 60 | [&   500] | 50 | 40 | 30 | 20 | [&   100] | 10 | 5 | 0 (you)", Shown());
+		Assert.Equal(Mathf.Lerp(-0.1f, 1.1f, 1 - 10f / 11), scroll.verticalNormalizedPosition, 4);
+
+		Controller.ReportScore(100);
+		EndBoard();
+		for (int i = 1; i <= 4; i++)
+			Join("q" + i, 50 - 10 * i, "REGION_TIER2");
+		Host.Seconds(5);
+		Assert.Equal("[&   2 000] | 40 | 30 | [&   400] | 20 | 10 | 0 (you)", Shown());
+		Assert.Equal(Mathf.Lerp(-0.1f, 1.1f, 1 - 7f / 12), scroll.verticalNormalizedPosition, 4);
 	}
 
 	[Fact]
 	public void RewardManagerGivesBracketsByPlaceAndTheirEdges()
 	{
 		var rewards = new GameObject().AddComponent<RewardManager>().With("rewardsDefinitions", Definitions());
-		Assert.Equal(new[] { 1000, 500, 500, 100, 100 }, new[] { 1, 2, 5, 6, 99 }.Select(p => rewards.GetReward(p, LeaderboardType.REGION_TIER, 1).GetCashValue()));
-		Assert.Equal(new[] { true, true, false, true, false }, new[] { 1, 2, 5, 6, 7 }.Select(p => rewards.GetRewardIfEdgePosition(p, LeaderboardType.REGION_TIER, 1) != null));
+		Assert.Equal(new[] { 1000, 500, 500, 100, 100 }, new[] { 1, 2, 5, 6, 99 }.Select(p => rewards.GetReward(p, LeaderboardType.REGION_TIER, 0).GetCashValue()));
+		Assert.Equal(new[] { true, true, false, true, false }, new[] { 1, 2, 5, 6, 7 }.Select(p => rewards.GetRewardIfEdgePosition(p, LeaderboardType.REGION_TIER, 0) != null));
 		Assert.Null(rewards.GetReward(1, LeaderboardType.REGION_TIER, 5));
 		Assert.Contains("rewardsDefinition not found", Log);
 	}

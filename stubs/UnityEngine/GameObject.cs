@@ -216,10 +216,20 @@ namespace UnityEngine
 			return World.objects.Where(g => g.transform.m_Parent == null && g.sceneData == gameObject.sceneData).ToList().IndexOf(gameObject);
 		}
 
+		// Moves it to that place among its parent's children.
+		public void SetSiblingIndex(int index)
+		{
+			m_Parent.children.Remove(this);
+			m_Parent.children.Insert(Math.Min(index, m_Parent.children.Count), this);
+		}
+
 		public void SetParent(Transform p) { SetParent(p, true); }
 
+		// As in Unity, setting the parent it already has keeps the object in its place.
 		public void SetParent(Transform parent, bool worldPositionStays)
 		{
+			if (parent == m_Parent)
+				return;
 			for (Transform t = parent; t != null; t = t.m_Parent)
 				if (t == this)
 				{

@@ -120,7 +120,7 @@ namespace VelraDor.UI
 
 				if(this.separators.ContainsKey(i))
 				{
-					this.separators [i].gameObject.SetActive (true);
+					this.separators [i].gameObject.SetActive (this.GetRewardIfEdgePosition (i+1) != null);
 				}
 			}
 			// Surplus rows from a longer earlier list are hidden, not destroyed.
@@ -151,6 +151,7 @@ namespace VelraDor.UI
 			{
 				GameObject separatorObject = null;
 				LeaderboardEntriesSeparator separator = null;
+				var isNew = !this.separators.ContainsKey(positionInLeaderboard-1);
 				if(this.separators.ContainsKey(positionInLeaderboard-1))
 				{
 					separatorObject = this.separators [positionInLeaderboard - 1].gameObject;
@@ -172,9 +173,13 @@ namespace VelraDor.UI
 
 				separator.SetCarImage (isCar, carSprite);
 				separator.SetRewardText (reward.GetRewardName());
-				// SetParent appends it at the end of the layout, just before the row added next,
-				// so it sits above that row.
+				// SetParent appends a new separator at the end of the layout and leaves a reused one in
+				// its place. A new one goes above the row added next, or right above its row if it is there.
 				separatorObject.transform.SetParent (gridLayoutGroup.transform, false);
+				if (isNew && this.visualEntries.Count >= positionInLeaderboard)
+				{
+					separatorObject.transform.SetSiblingIndex (this.visualEntries [positionInLeaderboard-1].transform.GetSiblingIndex ());
+				}
 			}
 		}
 

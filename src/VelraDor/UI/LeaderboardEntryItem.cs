@@ -47,7 +47,7 @@ namespace VelraDor.UI
 		private void SetTextsColor(Color color)
 		{
 			// Colours every child Text, not just the two fields.
-			Text[] texts = this.GetComponentsInChildren<Text> ();
+			Text[] texts = this.GetComponentsInChildren<Text> (true);
 			foreach (var text in texts)
 			{
 				text.color = color;

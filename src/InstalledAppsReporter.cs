@@ -24,6 +24,11 @@ public class InstalledAppsReporter : MonoBehaviour
         }
     }
 
+    private void OnDestroy()
+    {
+        AndroidNativeUtility.OnPackageCheckResult -= OnPackageCheckResult;
+    }
+
     private void OnPackageCheckResult(AN_PackageCheckResult res)
     {
         if (res.IsSucceeded)

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Parses "CarStatsDB": cars are separated by ';' and each car has at least six comma-separated
@@ -38,7 +39,7 @@ public class RemoteCarStatsDB
 				if (stats.Length >= 6)
                 {
 					this.carStats[i] = new RemoteCarStatsDB.CarStats();
-					this.carStats[i].CashMultiplier = float.Parse(stats[(int)CarProps.CASH_MULTIPLIER]);
+					this.carStats[i].CashMultiplier = float.Parse(stats[(int)CarProps.CASH_MULTIPLIER], CultureInfo.InvariantCulture);
 					this.carStats[i].Price = int.Parse(stats[(int)RemoteCarStatsDB.CarProps.PRICE]);
 					this.carStats[i].FreeGiftValue = int.Parse(stats[(int)RemoteCarStatsDB.CarProps.FREE_GIFT_VALUE]);
 					this.carStats[i].GiftMinValue = int.Parse(stats[(int)RemoteCarStatsDB.CarProps.GIFT_MIN_VALUE]);

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Collections.Generic;
 
@@ -37,7 +38,7 @@ public class RemoteCarStatsDBv2 : RemoteCarStatsDB
                     if (stats.Length >= 6)
                     {
                         CarStats carStat = new CarStats();
-                        carStat.CashMultiplier = float.Parse(stats[(int)CarProps.CASH_MULTIPLIER]);
+                        carStat.CashMultiplier = float.Parse(stats[(int)CarProps.CASH_MULTIPLIER], CultureInfo.InvariantCulture);
                         carStat.Price = int.Parse(stats[(int)RemoteCarStatsDB.CarProps.PRICE]);
                         carStat.FreeGiftValue = int.Parse(stats[(int)RemoteCarStatsDB.CarProps.FREE_GIFT_VALUE]);
                         carStat.GiftMinValue = int.Parse(stats[(int)RemoteCarStatsDB.CarProps.GIFT_MIN_VALUE]);
@@ -92,7 +93,7 @@ public class RemoteCarStatsDBv2 : RemoteCarStatsDB
     /// </summary>
     public CarStats GetStats(CarDefinitions.CarEnum carEnum)
     {
-        if (carEnums.Contains(carEnum))
+        if (carEnums != null && carEnums.Contains(carEnum))
         {
             return carStats[carEnums.IndexOf(carEnum)];
         }

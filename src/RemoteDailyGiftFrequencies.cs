@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 
 public class RemoteDailyGiftFrequencies
@@ -21,7 +22,7 @@ public class RemoteDailyGiftFrequencies
             int i = 0;
             foreach (string token in tokens)
             {
-                this.frequencies[i] = float.Parse(token);
+                this.frequencies[i] = float.Parse(token, CultureInfo.InvariantCulture);
                 i++;
             }
         }

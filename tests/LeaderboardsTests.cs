@@ -235,7 +235,11 @@ public class LeaderboardsTests : EngineTest
 		Login();
 		Join("a", 10);
 		Controller.ReportScore(20);
+		LeaderboardServer.Offline = true;
 		EndBoard();
+		Host.Seconds(5);
+		LeaderboardServer.Offline = false;
+		Host.Seconds(5);
 		Assert.Equal(new[] { 1, 0 }, new[] { Controller.CurrentTier, Controller.CompletedTiers });
 		Assert.True(Controller.DidAdvance);
 		Assert.Equal(Join("b", 0, "REGION_TIER2").leaderboardID, BoardId);

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using RenbeTix;
 using UnityEngine;
@@ -34,7 +35,9 @@ public class RemoteSettingsTests : EngineTest
 	public void CarStatsTableKeepsKnownCarsAndLogsRejectedRows()
 	{
 		Remote("{\"CarStatsDB\": \"1,10,1,1,1,0\", \"CarStatsDBv4\": \"Car1-1.5,100,10,5,20,0;Car99-1,1,1,1,1,1;Car2-2,200;Car3-3,300,30,15,60,2000\"}");
-		var db = GTMParameters.CarStatsDB;
+		RemoteCarStatsDBv2 db = null;
+		OnCommaDecimalDevice(() => db = GTMParameters.CarStatsDB);
+		Assert.Equal(1.5f, db.GetStats(CarDefinitions.CarEnum.Car1).CashMultiplier);
 		Assert.Equal(100, db.GetStats(CarDefinitions.CarEnum.Car1).Price);
 		Assert.Equal(2000, db.GetStats(CarDefinitions.CarEnum.Car3).ScoreRequired);
 		Assert.Same(db.GetStats(CarDefinitions.CarEnum.Car3), db.GetStats(1));
@@ -45,6 +48,8 @@ public class RemoteSettingsTests : EngineTest
 
 		Remote("{\"CarStatsDB\": \"1,10,1,1,1,0\", \"CarStatsDBv4\": \"Car1-x,1,1,1,1,1\"}");
 		Assert.Null(GTMParameters.CarStatsDB);
+		Remote("{\"CarStatsDB\": \"1,10,1,1,1,0\"}");
+		Assert.Null(GTMParameters.CarStatsDB.GetStats(CarDefinitions.CarEnum.Car1));
 	}
 
 	[Fact]
@@ -58,7 +63,7 @@ public class RemoteSettingsTests : EngineTest
 		Assert.Equal(8, cities.GetStats(2).Speed);
 		Assert.Null(cities.GetStats(5));
 		Assert.Contains("City Stats DB parse error in city 1", Log);
-		Assert.Equal(new[] { 0.5f, 0.25f }, GTMParameters.DailyGiftFrequencies.GetFrequencies());
+		OnCommaDecimalDevice(() => Assert.Equal(new[] { 0.5f, 0.25f }, GTMParameters.DailyGiftFrequencies.GetFrequencies()));
 
 		Remote("{\"CityStatsDB\": \"1,x\", \"DailyGiftFrequencies\": \"0.5;\"}");
 		Assert.Null(GTMParameters.CityStatsDB);
@@ -66,6 +71,18 @@ public class RemoteSettingsTests : EngineTest
 		Remote("{}");
 		Assert.Null(GTMParameters.DailyGiftFrequencies.GetFrequencies());
 		Assert.Contains("City Stats DB parse error, remote string empty", Log);
+	}
+
+	/// <summary>Runs the check on a device whose culture writes numbers as 1.234,5; remote values keep dot decimals.</summary>
+	static void OnCommaDecimalDevice(Action check)
+	{
+		var culture = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		culture.NumberFormat.NumberDecimalSeparator = ",";
+		culture.NumberFormat.NumberGroupSeparator = ".";
+		var before = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = culture;
+		try { check(); }
+		finally { CultureInfo.CurrentCulture = before; }
 	}
 
 	static int Today { get { return (DateTime.UtcNow - new DateTime(2016, 11, 1, 0, 0, 0, DateTimeKind.Utc)).Days; } }
@@ -123,6 +140,7 @@ public class RemoteSettingsTests : EngineTest
 		var pairs = new CPMParser().ParseCountryCPMPairs("us-1.5;DE-0.8;USA-2;XX;FR-x;DEFAULT-0.3").Cast<CountryCPM>().ToList();
 		Assert.Equal(new[] { "US", "DE", "DEFAULT" }, pairs.Select(p => p.Country));
 		Assert.Equal(1.5f, pairs[0].CPM);
+		OnCommaDecimalDevice(() => Assert.Equal(1.5f, ((CountryCPM)new CPMParser().ParseCountryCPMPairs("US-1.5")[0]).CPM));
 		var fallback = new CPMParser().ParseCountryCPMPairs("").Cast<CountryCPM>().Single();
 		Assert.Equal(UrlCountryChecker.DEFAULT_COUNTRY, fallback.Country);
 		Assert.Equal(0f, fallback.CPM);

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Globalization;
 using UnityEngine;
 using CoreLog = NorleNo;
 
@@ -32,9 +33,9 @@ namespace RenbeTix
 					CountryCPM tempInterstitialPair = new CountryCPM();
 					tempInterstitialPair.Country = countryParts[0].ToUpper();
 					float tempCPM = 0;
-					// Entries without a dash or a valid number are skipped; parsing uses the
-					// device's culture for the decimal mark.
-					if(countryParts.Length > 1 && float.TryParse(countryParts[1], out tempCPM)){
+					// Entries without a dash or a valid number are skipped; the decimal mark is a
+					// dot whatever the device's culture.
+					if(countryParts.Length > 1 && float.TryParse(countryParts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out tempCPM)){
 					
 						tempInterstitialPair.CPM = tempCPM;
 						// Only two-letter codes or the default-country token are kept, so "USA-2"

@@ -19,6 +19,7 @@ namespace VelraDor
 		private bool isJoiningNewLeaderboard;
 		private bool isReportingScore;
 		private bool didAdvance = false;
+		private string tierCheckedLeaderboardID;
 
 		private LeaderboardInfo leaderboardInfo;
 		private PendingReward pendingReward;
@@ -257,9 +258,11 @@ namespace VelraDor
 			{
 				this.isJoiningNewLeaderboard = true;
 
-				// Tier advance is checked only when a round ends, not on the first join.
-				if (!isFirst)
+				// Tier advance is checked only when a round ends, not on the first join, and once
+				// per ended board, so a join that fails and is retried does not advance again.
+				if (!isFirst && this.tierCheckedLeaderboardID != this.leaderboardInfo.leaderboardID)
 				{
+					this.tierCheckedLeaderboardID = this.leaderboardInfo.leaderboardID;
 					this.CheckTierAdvance ();
 				}
 

@@ -409,6 +409,8 @@ namespace UnityEngine
 			MonoBehaviour behaviour = component as MonoBehaviour;
 			if (behaviour != null)
 			{
+				if (behaviour.awoken)
+					Call(behaviour, "OnDestroy");
 				Host.StopCoroutines(behaviour);
 				Host.timers.RemoveAll(t => t.owner == behaviour);
 				behaviour.enabledState = false;

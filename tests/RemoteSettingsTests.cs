@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using RenbeTix;
@@ -137,10 +138,10 @@ public class RemoteSettingsTests : EngineTest
 	[Fact]
 	public void CpmParserKeepsValidPairsOrGivesTheDefault()
 	{
-		var pairs = new CPMParser().ParseCountryCPMPairs("us-1.5;DE-0.8;USA-2;XX;FR-x;DEFAULT-0.3").Cast<CountryCPM>().ToList();
+		List<CountryCPM> pairs = null;
+		OnCommaDecimalDevice(() => pairs = new CPMParser().ParseCountryCPMPairs("us-1.5;DE-0.8;USA-2;XX;FR-x;DEFAULT-0.3").Cast<CountryCPM>().ToList());
 		Assert.Equal(new[] { "US", "DE", "DEFAULT" }, pairs.Select(p => p.Country));
 		Assert.Equal(1.5f, pairs[0].CPM);
-		OnCommaDecimalDevice(() => Assert.Equal(1.5f, ((CountryCPM)new CPMParser().ParseCountryCPMPairs("US-1.5")[0]).CPM));
 		var fallback = new CPMParser().ParseCountryCPMPairs("").Cast<CountryCPM>().Single();
 		Assert.Equal(UrlCountryChecker.DEFAULT_COUNTRY, fallback.Country);
 		Assert.Equal(0f, fallback.CPM);

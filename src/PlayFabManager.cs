@@ -175,8 +175,6 @@ public class PlayFabManager : Singleton<PlayFabManager>
 		string errorMessage = this.fileRequest.p_errorMessage;
 		bool success = fileRequest.p_error == HttpRequestPlayFab.RequestError.NONE;
 
-		var error = fileRequest.p_error;
-
 		// The finished request always belongs to the head of the queue, so it is removed whether
 		// or not the save succeeds.
 		var imageNameToDownload = this.imagesFileNameToDownload[0];
@@ -205,7 +203,6 @@ public class PlayFabManager : Singleton<PlayFabManager>
 		}
 		if(!success)
 		{
-			error = HttpRequestPlayFab.RequestError.OTHER;
 			Debug.LogWarning(errorMessage + " : " + imageNameToDownload);
 		}
 
@@ -236,29 +233,28 @@ public class PlayFabManager : Singleton<PlayFabManager>
 
 	private void OnGetTitleDataSuccess()
 	{
-		// Holds the key of the request that just finished, whether it succeeded or failed.
-		string failedKey = this.requestKeys[0];
+		string finishedKey = this.requestKeys[0];
 		bool success = fileRequest.p_error == HttpRequestPlayFab.RequestError.NONE;
 
 		this.requestKeys.RemoveAt(0);
 
-		Debug.Log("Title " + failedKey);
+		Debug.Log("Title " + finishedKey);
 
 		if (success)
 		{
-			if (failedKey.Equals(this.Key))
+			if (finishedKey.Equals(this.Key))
 			{
 				var dataJsonString = System.Text.Encoding.UTF8.GetString(this.fileRequest.p_fileData);
 				PlayerPrefs.SetString("NEW_CROSSPROMO_GAMES_INFO_JSON_STRING", dataJsonString);
 			}
-			else if (failedKey.Equals(localNotificationFile))
+			else if (finishedKey.Equals(localNotificationFile))
 			{
 				var notificationsJsonString = System.Text.Encoding.UTF8.GetString(this.fileRequest.p_fileData);
 				PlayerPrefs.SetString("LocalNotificationConfigJSON", notificationsJsonString);
 			}
 			else
 			{
-				Debug.LogError("CrossPromo: Title Data wrong; key: " + failedKey + " left: " + String.Join(",", requestKeys.ToArray()));
+				Debug.LogError("CrossPromo: Title Data wrong; key: " + finishedKey + " left: " + String.Join(",", requestKeys.ToArray()));
 			}
 		}
 		else

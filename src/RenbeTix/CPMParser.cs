@@ -7,7 +7,7 @@ namespace RenbeTix
 {
 	public class CPMParser 
 	{
-		private static int COUNTRY_CODE_LENGHT = 2;
+		private static int COUNTRY_CODE_LENGTH = 2;
 
 		public CPMParser(){
 			
@@ -22,27 +22,27 @@ namespace RenbeTix
 				return Default ();
 			}
 			
-			ArrayList tempInterstitialCountries = new ArrayList ();
+			ArrayList countriesCPM = new ArrayList ();
 			try
 			{
-				var tempInterstitialSplit = stringToParse.Split (';');
+				var countries = stringToParse.Split (';');
 			
-				foreach (var country in tempInterstitialSplit){
+				foreach (var country in countries){
 				
 					var countryParts = country.Split('-');
-					CountryCPM tempInterstitialPair = new CountryCPM();
-					tempInterstitialPair.Country = countryParts[0].ToUpper();
-					float tempCPM = 0;
+					CountryCPM countryCPM = new CountryCPM();
+					countryCPM.Country = countryParts[0].ToUpper();
+					float cpm = 0;
 					// Entries without a dash or a valid number are skipped; the decimal mark is a
 					// dot whatever the device's culture.
-					if(countryParts.Length > 1 && float.TryParse(countryParts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out tempCPM)){
+					if(countryParts.Length > 1 && float.TryParse(countryParts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out cpm)){
 					
-						tempInterstitialPair.CPM = tempCPM;
+						countryCPM.CPM = cpm;
 						// Only two-letter codes or the default-country token are kept, so "USA-2"
 						// is dropped.
-						if(tempInterstitialPair.Country.Length == COUNTRY_CODE_LENGHT || tempInterstitialPair.Country.ToUpper() == UrlCountryChecker.DEFAULT_COUNTRY.ToUpper()){
+						if(countryCPM.Country.Length == COUNTRY_CODE_LENGTH || countryCPM.Country.ToUpper() == UrlCountryChecker.DEFAULT_COUNTRY.ToUpper()){
 						
-							tempInterstitialCountries.Add( tempInterstitialPair );
+							countriesCPM.Add( countryCPM );
 						}
 					}
 				}
@@ -53,20 +53,19 @@ namespace RenbeTix
 			}
 			// Can be empty if no entry passes the checks; the default pair is not added in that
 			// case.
-			return tempInterstitialCountries;
+			return countriesCPM;
 			
 		}
 		
 		private ArrayList Default() {
-			ArrayList tempInterstitialCountries = new ArrayList ();
-			CountryCPM tempInterstitialPair = new CountryCPM ();
+			ArrayList countriesCPM = new ArrayList ();
+			CountryCPM countryCPM = new CountryCPM ();
 
-			tempInterstitialPair = new CountryCPM ();
-			tempInterstitialPair.Country = UrlCountryChecker.DEFAULT_COUNTRY.ToUpper();
-			tempInterstitialPair.CPM = ECommerceTracker.CPM_DEFAULT_VALUE;
+			countryCPM.Country = UrlCountryChecker.DEFAULT_COUNTRY.ToUpper();
+			countryCPM.CPM = ECommerceTracker.CPM_DEFAULT_VALUE;
 
-			tempInterstitialCountries.Add (tempInterstitialPair);
-			return tempInterstitialCountries;
+			countriesCPM.Add (countryCPM);
+			return countriesCPM;
 		}
 		
 		

@@ -36,7 +36,7 @@ public class RemoteCarStatsDB
             {
                 string[] stats = s.Split(new char[] { ',' });
 				
-				if (stats.Length >= 6)
+				if (stats.Length >= (int)CarProps.NUM_OF_CAR_PROPS)
                 {
 					this.carStats[i] = new RemoteCarStatsDB.CarStats();
 					this.carStats[i].CashMultiplier = float.Parse(stats[(int)CarProps.CASH_MULTIPLIER], CultureInfo.InvariantCulture);

@@ -35,7 +35,7 @@ public class RemoteCarStatsDBv2 : RemoteCarStatsDB
                 if (IsCarAvailable(withKey[0].Trim()))
                 {
                     string[] stats = withKey[1].Split(new char[] { ',' });
-                    if (stats.Length >= 6)
+                    if (stats.Length >= (int)CarProps.NUM_OF_CAR_PROPS)
                     {
                         CarStats carStat = new CarStats();
                         carStat.CashMultiplier = float.Parse(stats[(int)CarProps.CASH_MULTIPLIER], CultureInfo.InvariantCulture);

@@ -27,7 +27,7 @@ public class RemoteCityStatsDB : IEnumerable
 			{
 				string[] stats = s.Split(',');
 				
-				if (stats.Length >= 2)
+				if (stats.Length >= (int)CityProps.NUM_OF_CITY_PROPS)
 				{
 					this.cityStats[i] = new RemoteCityStatsDB.CityStats();
 					this.cityStats[i].Length = Int32.Parse(stats[(int)CityProps.LENGTH]);

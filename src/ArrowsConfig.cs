@@ -16,8 +16,7 @@ public class ArrowsConfig : MonoBehaviour
 
 	public ConfigStruct GetArrowsConfig(WorldType worldType)
 	{
-		ConfigStruct res = null;
-		res = arrowsConfig.FirstOrDefault(v => v.worldType == worldType);
+		ConfigStruct res = arrowsConfig.FirstOrDefault(v => v.worldType == worldType);
 
 		// Falls back to NewYork; with no NewYork entry, First throws.
 		if (res == null)

@@ -27,10 +27,9 @@ public class CarConfig : MonoBehaviour
 
 		if (worldTypeObj != null)
 		{
-			CarMaterialMapper mats = null;
 			// Matches when the prefab name contains the mapped prefab's name, so "Taxi(Clone)"
 			// matches "Taxi".
-			mats = worldTypeObj.materialMapper.FirstOrDefault(v => prefabName.Contains(v.carPrefab.name));
+			CarMaterialMapper mats = worldTypeObj.materialMapper.FirstOrDefault(v => prefabName.Contains(v.carPrefab.name));
 
 			if (mats != null)
 				return mats;
@@ -41,8 +40,6 @@ public class CarConfig : MonoBehaviour
 		// Falls back to NewYork; if NewYork has no match either, First throws.
 		worldTypeObj = tafficConfig.First(v => v.worldType == WorldType.NewYork);
 
-		var res = worldTypeObj.materialMapper.First(v => prefabName.Contains(v.carPrefab.name));
-
-		return res;
+		return worldTypeObj.materialMapper.First(v => prefabName.Contains(v.carPrefab.name));
 	}
 }

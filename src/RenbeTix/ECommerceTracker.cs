@@ -46,13 +46,11 @@ namespace RenbeTix
 				}
 				else
 				{
-					CountryCPM exitValue = new CountryCPM{Country = UrlCountryChecker.DEFAULT_COUNTRY, CPM = CPM_DEFAULT_VALUE};
-					return exitValue;
+					return new CountryCPM{Country = UrlCountryChecker.DEFAULT_COUNTRY, CPM = CPM_DEFAULT_VALUE};
 				}
 			}
 
-			var data = CMPs.First(x => x.Country.ToUpper() == countryCode);
-			return data;
+			return CMPs.First(x => x.Country.ToUpper() == countryCode);
 		}
 		public void OnButtonClick(){
 

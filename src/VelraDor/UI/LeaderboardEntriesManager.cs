@@ -140,8 +140,7 @@ namespace VelraDor.UI
 
 		private bool DoesIDBelongsToPlayer(string id)
 		{
-			var localUser = LeaderboardsManager.LeaderboardDataContainerProvider.DoesIDBelongsToPlayer(id);
-			return localUser;
+			return LeaderboardsManager.LeaderboardDataContainerProvider.DoesIDBelongsToPlayer(id);
 		}
 
 		private void SetSeparatorIfNeeded(int positionInLeaderboard, VerticalLayoutGroup gridLayoutGroup)
@@ -204,7 +203,7 @@ namespace VelraDor.UI
 					int activeEntries = localUserEntryItem.transform.parent.childCount;
 					// Sibling index counts separators too. Lerping from -0.1 to 1.1 overshoots the
 					// ends; for example, index 5 of 20 children gives 0.8.
-					this.scrollRect.verticalNormalizedPosition = Mathf.Lerp (-0.1f, 1.1f, 1 - (float)index / (float)(activeEntries));
+					this.scrollRect.verticalNormalizedPosition = Mathf.Lerp (-0.1f, 1.1f, 1 - (float)index / activeEntries);
 				}
 			}
 		}

@@ -292,20 +292,17 @@ public class IAPManager : MonoBehaviour, IProductEvents
         string itemType = string.Empty;
         try
         {
-            InAppInfoItem inAppItem = null;
-
             //Strip string from promo tag  
-            string stripedProductName = productName;
-            stripedProductName = stripedProductName.Replace(" ", string.Empty);
-            bool isPromo = stripedProductName.Contains("Promo");
+            string strippedProductName = productName.Replace(" ", string.Empty);
+            bool isPromo = strippedProductName.Contains("Promo");
             if (isPromo)
             {
-                int indexOfPromoTag = stripedProductName.IndexOf("Promo");
-                stripedProductName = stripedProductName.Remove(indexOfPromoTag);
+                int indexOfPromoTag = strippedProductName.IndexOf("Promo");
+                strippedProductName = strippedProductName.Remove(indexOfPromoTag);
             }
 
-            Products product = (Products)Enum.Parse(typeof(Products), stripedProductName);
-            inAppItem = Singleton<PrefabReferences>.Instance.InAppInfoDB.GetInAppInfoItem(product);
+            Products product = (Products)Enum.Parse(typeof(Products), strippedProductName);
+            InAppInfoItem inAppItem = Singleton<PrefabReferences>.Instance.InAppInfoDB.GetInAppInfoItem(product);
 
             bool isItemPremiumCar = inAppItem.productType == Products.Pocket && inAppItem.normalPrice == string.Empty;  //Reference to premium car
             if (isItemPremiumCar)

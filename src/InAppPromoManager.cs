@@ -84,12 +84,10 @@ public class InAppPromoManager : MonoBehaviour
     {
         if (IsPromo())
         {
-            TimeSpan sinceRefeence = DateTime.UtcNow - REFERENCE_DATE_TIME;
-            sinceRefeence = sinceRefeence.Subtract(new TimeSpan(sinceRefeence.Days, 0, 0, 0));
-            TimeSpan timeLeft = new TimeSpan(1, 0, 0, 0);
-            timeLeft = timeLeft.Subtract(sinceRefeence);
+            TimeSpan sinceReference = DateTime.UtcNow - REFERENCE_DATE_TIME;
+            sinceReference = sinceReference.Subtract(new TimeSpan(sinceReference.Days, 0, 0, 0));
 
-            return timeLeft;
+            return new TimeSpan(1, 0, 0, 0).Subtract(sinceReference);
         }
         else
         {

@@ -34,9 +34,9 @@ namespace JalvoVio.Internal.IAP
 		}
 		public void PurchaseProduct(string storeId)
 		{
-			StartCoroutine(PruchasedDelay(storeId));
+			StartCoroutine(PurchasedDelay(storeId));
 		}
-		IEnumerator PruchasedDelay(string storeId)
+		IEnumerator PurchasedDelay(string storeId)
 		{
 			yield return new WaitForSeconds(3);
 			Debug.Log("asdasdsd"+storeId);
